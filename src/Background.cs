@@ -1,0 +1,94 @@
+using System;
+using System.Windows.Forms;
+using System.IO;
+using System.Drawing;
+
+namespace WindowsFormsApplication1
+{
+    [Serializable]
+    public class Background : PropertyObject
+    {
+        public Bitmap bitmap;
+
+        /// <summary>
+        /// Matching ignores case and surrounding spaces, and any unknown property name returns
+        /// null.
+        /// </summary>
+        public override object GetProperty(string Name)
+        {
+            Name = Name.ToLower().Trim();
+            if (Name == "filename") return _FileName;
+            else if (Name == "name") return Naam;
+            else if (Name == "number") return _Number;
+            else return null;
+
+        }
+
+        public string _FileName = "";
+        public string Naam = "";
+        public int _Number = 0;
+        public DsProject _Project = null;
+
+        public bool _ScrollingBackground = false;
+      
+        /// <summary>
+        /// Temp file counter. Is used when editin a background, to prevent some access problems to the file.
+        /// </summary>
+        private int TempFileCounter = 0;
+
+        public Background(string Name)
+        {
+            Naam = Name;
+        }
+       
+
+        /// <summary>
+        /// Only AtStart emits code, and Naam goes in unquoted as an identifier. Example: Indent 2,
+        /// screen 1 gives two tabs then "PA_EasyBgLoad(1, 0 , name);".
+        /// </summary>
+        public void Compile(StreamWriter w, Action.TCodePosition Pos, int Indent, int screen)
+        {
+            string TabsS = "";
+            for (int t = 0; t < Indent; t++) TabsS += "\t";
+
+            if (Pos == Action.TCodePosition.AtStart)
+            {
+               
+                    w.WriteLine(TabsS + "PA_EasyBgLoad("+screen.ToString()+", 0 , " + Naam + ");");
+            }
+
+        }
+        public TreeNode AddToTree(TreeNode Node)
+        {
+            TreeNode t = Node.Nodes.Add(ToString());
+            t.Tag = this;
+            t.ImageIndex = 2;
+            t.SelectedImageIndex = 2;
+            return t;
+        }
+
+        public override string ToString()
+        {
+            return Naam;
+        }
+
+        public void EditByPaint()
+        {
+
+            if (bitmap != null)
+            {
+                // Each edit gets a new numbered file name, so "d:\temp3.bmp" follows
+                // "d:\temp2.bmp". When bitmap is null nothing happens.
+                TempFileCounter++;
+                Bitmap tempBitmap = new Bitmap(bitmap);
+              tempBitmap.Save("d:\\temp" + TempFileCounter.ToString() + ".bmp", System.Drawing.Imaging.ImageFormat.Bmp);
+              Utilities.Exec("mspaint.exe", "d:\\temp" + TempFileCounter.ToString() + ".bmp", "d:\\temp");
+             // Whatever is in the file when Exec returns replaces the current bitmap.
+             bitmap = new Bitmap("d:\\temp" + TempFileCounter.ToString() + ".bmp");
+           
+                
+            }
+
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace WindowsFormsApplication1
+{
+    class Settings
+    {
+    }
+}
