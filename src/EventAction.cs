@@ -37,7 +37,7 @@ namespace WindowsFormsApplication1
                     if (p.GetDomain(Project).Count() > 0)
                     {
                         _PropertyTable.Properties.Add(new PropertySpec(p.Name, typeof(MyCollection), null, null, "x", typeof(FlagsEditor), ""));
-                        _PropertyTable[p.Name] = new MyCollection(p.Name, p.GetDomain(Project), 0);
+                        _PropertyTable[p.Name] = new MyCollection(p.Name, p.GetDomain(Project), 0, _PropertyTable.ValueChanged);
                     }
                     else
                     {
@@ -82,7 +82,7 @@ namespace WindowsFormsApplication1
             {
                 string ObjectName = GetPropertyObjectName(parts[0]);
                 Object obj = dsp.GetObject(ObjectName);
-                Object o = obj.GetProperty(parts[1]);
+                object o = obj.GetProperty(parts[1]);
                 if (o is Sprite) return ((Sprite)o).GetProperty(parts[2]).ToString();
                 else return obj.GetProperty(parts[1]).ToString();
             }
@@ -90,7 +90,7 @@ namespace WindowsFormsApplication1
             {
                 string RoomName = GetPropertyObjectName(parts[0]);
                 Room obj = dsp.GetRoom(RoomName);
-                Object o = obj.GetProperty(parts[1]);
+                object o = obj.GetProperty(parts[1]);
                 if (o is Screen) return ((Screen)o).GetProperty(parts[2]).ToString();
                 else return obj.GetProperty(parts[1]).ToString();
             }

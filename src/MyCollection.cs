@@ -6,7 +6,7 @@ namespace WindowsFormsApplication1
     [Serializable]
     public class MyCollection
     {
-        public List<Object> _Collection = null;
+        public List<object> _Collection = null;
         private int _SelectedItem = -1;
         public string _Name = "";
         public PropertyTable.ValueChangedFunction _ValueChangedCallback = null;
@@ -14,7 +14,7 @@ namespace WindowsFormsApplication1
         /// <summary>
         /// Setting the initial index here fires no callback.
         /// </summary>
-        public MyCollection(string n, List<Object> c, int s, PropertyTable.ValueChangedFunction f)
+        public MyCollection(string n, List<object> c, int s, PropertyTable.ValueChangedFunction f)
         {
             _Name = n;
             _Collection = c;

@@ -55,4 +55,58 @@ namespace WindowsFormsApplication1
             return Name.ToString();
         }
     }
+
+    [Serializable]
+    public class IntegerParameter : Parameter
+    {
+        public IntegerParameter(string name, int pos) : base(name, pos) { }
+    }
+
+    [Serializable]
+    public class StringParameter : Parameter
+    {
+        public StringParameter(string name, int pos) : base(name, pos) { }
+    }
+
+    [Serializable]
+    public class BooleanParameter : Parameter
+    {
+        public BooleanParameter(string name, int pos) : base(name, pos) { }
+        public override List<object> GetDomain(DsProject p) { return new List<object> { "true", "false" }; }
+    }
+
+    [Serializable]
+    public class BackgroundParameter : Parameter
+    {
+        public BackgroundParameter(string name, int pos) : base(name, pos) { }
+        public override List<object> GetDomain(DsProject p) { return new List<object>(p._Backgrounds); }
+    }
+
+    [Serializable]
+    public class SpriteParameter : Parameter
+    {
+        public SpriteParameter(string name, int pos) : base(name, pos) { }
+        public override List<object> GetDomain(DsProject p) { return new List<object>(p._Sprites); }
+    }
+
+    [Serializable]
+    public class ObjectParameter : Parameter
+    {
+        public ObjectParameter(string name, int pos) : base(name, pos) { }
+        public override List<object> GetDomain(DsProject p) { return new List<object>(p._Objects); }
+    }
+
+    [Serializable]
+    public class RoomParameter : Parameter
+    {
+        public RoomParameter(string name, int pos) : base(name, pos) { }
+        public override List<object> GetDomain(DsProject p) { return new List<object>(p._Rooms); }
+    }
+
+    [Serializable]
+    public class ScreenParameter : Parameter
+    {
+        public ScreenParameter(string name, int pos) : base(name, pos) { }
+        public override List<object> GetDomain(DsProject p) { return new List<object> { Screen.TScreen.Top, Screen.TScreen.Bottom }; }
+    }
 }
