@@ -110,11 +110,12 @@ namespace WindowsFormsApplication1
 
 
 
-            StreamWriter w = new StreamWriter("d:\\temp.html");
+            string FileName = Path.Combine(Path.GetTempPath(), "temp.html");
+            StreamWriter w = new StreamWriter(FileName);
             w.WriteLine(Result);
             w.Close();
 
-            return "d:\\temp.html";
+            return FileName;
 
         }
      

@@ -77,14 +77,14 @@ namespace WindowsFormsApplication1
 
             if (bitmap != null)
             {
-                // Each edit gets a new numbered file name, so "d:\temp3.bmp" follows
-                // "d:\temp2.bmp". When bitmap is null nothing happens.
+                // Each edit gets a new numbered file name in the temp folder, so "temp3.bmp"
+                // follows "temp2.bmp". When bitmap is null nothing happens.
                 TempFileCounter++;
                 Bitmap tempBitmap = new Bitmap(bitmap);
-              tempBitmap.Save("d:\\temp" + TempFileCounter.ToString() + ".bmp", System.Drawing.Imaging.ImageFormat.Bmp);
-              Utilities.Exec("mspaint.exe", "d:\\temp" + TempFileCounter.ToString() + ".bmp", "d:\\temp");
+              tempBitmap.Save(Path.GetTempPath() + "temp" + TempFileCounter.ToString() + ".bmp", System.Drawing.Imaging.ImageFormat.Bmp);
+              Utilities.Exec("mspaint.exe", Path.GetTempPath() + "temp" + TempFileCounter.ToString() + ".bmp", Path.GetTempPath());
              // Whatever is in the file when Exec returns replaces the current bitmap.
-             bitmap = new Bitmap("d:\\temp" + TempFileCounter.ToString() + ".bmp");
+             bitmap = new Bitmap(Path.GetTempPath() + "temp" + TempFileCounter.ToString() + ".bmp");
            
                 
             }

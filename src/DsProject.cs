@@ -152,11 +152,11 @@ namespace WindowsFormsApplication1
         {
             foreach (Sprite s in _Sprites)
             {
-                s.bitmap.Save(AppPath + "\\temp\\gfx\\" + s.Naam + ".png", System.Drawing.Imaging.ImageFormat.Png);
+                s.bitmap.Save(Path.Combine(AppPath, "temp", "gfx", s.Naam + ".png"), System.Drawing.Imaging.ImageFormat.Png);
             }
             foreach (Background s in _Backgrounds)
             {
-                s.bitmap.Save(AppPath + "\\temp\\gfx\\" + s.Naam + ".png", System.Drawing.Imaging.ImageFormat.Png);
+                s.bitmap.Save(Path.Combine(AppPath, "temp", "gfx", s.Naam + ".png"), System.Drawing.Imaging.ImageFormat.Png);
             }
 
             StreamWriter w = new StreamWriter(AppPath + "\\temp\\gfx\\PAGfx.ini");
@@ -172,7 +172,7 @@ namespace WindowsFormsApplication1
                 w.WriteLine(s.Naam + ".png EasyBg " + s.Naam);
             }
             w.Close();
-            Utilities.Exec(AppPath + "\\temp\\gfx\\PAGfx.exe", "", AppPath + "\\temp\\gfx\\");
+            Utilities.Exec(Path.Combine(AppPath, "temp", "gfx", "PAGfx.exe"), "", Path.Combine(AppPath, "temp", "gfx"));
         }
 
         private void DoRoutines(StreamWriter w)

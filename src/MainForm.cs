@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 
 namespace WindowsFormsApplication1
@@ -16,7 +17,7 @@ namespace WindowsFormsApplication1
         public MainForm()
         {
             Text = "DS Game Editor";
-            Size = new Size(480, 520);
+            Size = new Size(600, 520);
 
             // Blank placeholder icons for the image indices that the AddToTree methods set.
             _Tree.ImageList = new ImageList();
@@ -38,6 +39,12 @@ namespace WindowsFormsApplication1
                 RefreshTree();
             });
 
+            _Commands.Items.Add("Compile", null, delegate
+            {
+                MessageBox.Show(this, "Wrote " + Compile());
+            });
+            _Tree.NodeMouseDoubleClick += delegate(object sender, TreeNodeMouseClickEventArgs e) { Open(e.Node.Tag); };
+
             Controls.Add(_Tree);
             Controls.Add(_Commands);
         }
@@ -46,6 +53,25 @@ namespace WindowsFormsApplication1
         {
             _Project.FillTree(_Tree);
             _Tree.ExpandAll();
+        }
+
+        /// <summary>
+        /// Compiles the project into temp/source/main.c in the program folder and returns its path.
+        /// </summary>
+        public string Compile()
+        {
+            Directory.CreateDirectory(Path.Combine(DsProject.AppPath, "temp", "gfx"));
+            string file = Path.Combine(DsProject.AppPath, "temp", "source", "main.c");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            using (StreamWriter w = new StreamWriter(file)) _Project.Compile(w);
+            return file;
+        }
+
+        public void Open(object item)
+        {
+            if (item is Sprite) ((Sprite)item).EditByPaint();
+            if (item is Background) ((Background)item).EditByPaint();
+            if (item is Sound) ((Sound)item).Play();
         }
 
         private string AskFile(string filter)

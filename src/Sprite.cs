@@ -2,6 +2,7 @@ using System;
 
 using System.Windows.Forms;
 using System.Drawing;
+using System.IO;
 
 namespace WindowsFormsApplication1
 {
@@ -66,10 +67,10 @@ namespace WindowsFormsApplication1
         {
             TempFileCounter++;
             Bitmap bmp1 = new Bitmap(bitmap);
-            bmp1.Save(@"d:\temp"+TempFileCounter.ToString()+".bmp",System.Drawing.Imaging.ImageFormat.Bmp);
+            bmp1.Save(Path.GetTempPath() + "temp" + TempFileCounter.ToString()+".bmp",System.Drawing.Imaging.ImageFormat.Bmp);
 
-            Utilities.Exec(@"mspaint.exe", @"d:\temp"+TempFileCounter.ToString()+".bmp", @"d:\temp");
-            bitmap = new Bitmap(@"d:\temp" + TempFileCounter.ToString() + ".bmp");
+            Utilities.Exec(@"mspaint.exe", Path.GetTempPath() + "temp" + TempFileCounter.ToString()+".bmp", Path.GetTempPath());
+            bitmap = new Bitmap(Path.GetTempPath() + "temp" + TempFileCounter.ToString() + ".bmp");
         }
         public override string ToString()
         {
@@ -81,7 +82,7 @@ namespace WindowsFormsApplication1
         public static void Exec(string Command, string Pars, string WorkingDir)
         {
             System.Diagnostics.Process p = new System.Diagnostics.Process();
-            p.StartInfo.FileName ="\"" +  Command + "\"";
+            p.StartInfo.FileName = Command;
             p.StartInfo.Arguments = Pars;
             p.StartInfo.WorkingDirectory = WorkingDir;
             p.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Normal;
