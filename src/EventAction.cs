@@ -188,6 +188,7 @@ namespace WindowsFormsApplication1
         {
             string s = _Action._Name + "(";
             foreach (Parameter p in _Action._Parameters) s += ParameterValue(p.Name) + ",";
+            if (_Action._Parameters.Count == 0) return s + ")";
             return s.Substring(0, s.Length - 1) + ")";
         }
     }

@@ -57,7 +57,12 @@ namespace WindowsFormsApplication1
         }
         public void ShowActionsForEvent(ListView lv, int EventIndex)
         {
-
+            lv.Items.Clear();
+            foreach (EventAction ea in _Events[EventIndex]._Actions)
+            {
+                ListViewItem i = lv.Items.Add(ea.ToString());
+                i.Tag = ea;
+            }
         }
 
         public void AddAndShowAction(ListBox lv, int EventIndex,EventAction a)

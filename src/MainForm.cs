@@ -72,6 +72,7 @@ namespace WindowsFormsApplication1
             if (item is Sprite) ((Sprite)item).EditByPaint();
             if (item is Background) ((Background)item).EditByPaint();
             if (item is Sound) ((Sound)item).Play();
+            if (item is Object) new ObjectForm((Object)item).Show(this);
         }
 
         private string AskFile(string filter)

@@ -50,7 +50,7 @@ namespace WindowsFormsApplication1
         public static List<string> PossibleEvents()
         {
             List<string> l = new List<string>();
-            System.Reflection.FieldInfo[] fields = typeof(TEventType).GetFields();
+            System.Reflection.FieldInfo[] fields = typeof(TEventType).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
             foreach (System.Reflection.FieldInfo field in fields ) l.Add(field.Name);
             return l;
         }
