@@ -73,6 +73,7 @@ namespace WindowsFormsApplication1
             if (item is Background) ((Background)item).EditByPaint();
             if (item is Sound) ((Sound)item).Play();
             if (item is Object) new ObjectForm((Object)item).Show(this);
+            if (item is Room) new RoomForm((Room)item).Show(this);
         }
 
         private string AskFile(string filter)
