@@ -142,19 +142,27 @@ namespace WindowsFormsApplication1
                 if (Line.Length >= 3)
                     if (Line.Substring(0, 3).ToLower() == "arg")
                     {
-                        // Skips the keyword and one separator. "ARG x, Int (c)" gives Naam "x" and
-                        // Soort " Int (c)", and later commas are dropped.
+                        // Skips the keyword and one separator. "ARG x, Int  (c)" as Save writes it gives
+                        // Naam "x", Soort " Int  " and the comment "c".
                         string Param = Line.Substring(4, Line.Length-4).Trim();
                         string Naam = "";
                         string Soort = "";
+                        string Comment = null;
                         if (Param.IndexOf(',') >= 0)
                         {
-                            string[] Parts = Param.Split(',');
+                            string[] Parts = Param.Split(new char[] { ',' }, 2);
                             Naam = Parts[0];
                             Soort = Parts[1];
+                            int Bracket = Soort.IndexOf('(');
+                            if (Bracket >= 0 && Soort.EndsWith(")"))
+                            {
+                                Comment = Soort.Substring(Bracket + 1, Soort.Length - Bracket - 2);
+                                Soort = Soort.Substring(0, Bracket);
+                            }
                         }
                         else Naam = Param.Trim();
                         Parameter p = Parameter.NewParam(Naam, Soort, count);
+                        if (p != null) p.Comment = Comment;
                         count++;
                         _Parameters.Add(p);
                         Handled = true;

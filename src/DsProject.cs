@@ -131,6 +131,13 @@ namespace WindowsFormsApplication1
                     return b;
             return null;
         }
+        public Background GetBackground(String BgName)
+        {
+            foreach (Background b in _Backgrounds)
+                if (String.Compare(b.Naam, BgName) == 0)
+                    return b;
+            return null;
+        }
 
 
         public Sound GetSound(int SoundNumber)
@@ -267,9 +274,9 @@ namespace WindowsFormsApplication1
             Actions.Add(c);
 
             Action d = new Action("MoveBackground", "Move the BACKGROUND by (dx,dy)");
-            d._Parameters.Add(new BackgroundParameter("background", 0));
-            d._Parameters.Add(new IntegerParameter("dx", 1));
-            d._Parameters.Add(new IntegerParameter("dy", 2));
+            d._Parameters.Add(new BackgroundParameter("background", 1));
+            d._Parameters.Add(new IntegerParameter("dx", 2));
+            d._Parameters.Add(new IntegerParameter("dy", 3));
             d._ActionCodes[2] += "PA_LargeScrollXY(!self_screen!,!background(@1@)!,!2!, !3!);";
             Actions.Add(d);
         }

@@ -97,6 +97,9 @@ namespace WindowsFormsApplication1
             else if (parts[0].Substring(0, 3) == "bac")
             {
                 string BackgroundName = GetPropertyObjectName(parts[0]);
+                Background bg = dsp.GetBackground(BackgroundName);
+                if (parts.Length > 1) return bg.GetProperty(parts[1]).ToString();
+                return bg._Number.ToString();
             }
 
             return "";
@@ -137,7 +140,7 @@ namespace WindowsFormsApplication1
 
                         if (line.IndexOf("!self_sprite!") >= 0)
                         {
-                            string s = oi._Object._Number.ToString();
+                            string s = oi._Number.ToString();
                             line = line.Replace("!self_sprite!", s);
                             FoundAtLeastOneParam = true;
                         }

@@ -68,9 +68,9 @@ namespace WindowsFormsApplication1
                 case TEventType.KeyNewPress: w.WriteLine(indent + "if( Pad.Newpress." + _KeyName + " ) {"); break;
                 case TEventType.KeyReleased: w.WriteLine(indent + "if( Pad.Released." + _KeyName + " ) {"); break;
                 case TEventType.Collision: foreach (ObjectInstance o in objInst._Screen._Objects)
-                        if (o._Number != objInst._Number) w.WriteLine(indent + "if( Collision(" + objInst._Screen + ", " + objInst._Number + ", " + o._Number + ") ) {"); break;
+                        if (o._Number != objInst._Number) w.WriteLine(indent + "if( Collision(" + objInst._Screen._Screen + ", " + objInst._Number + ", " + o._Number + ") ) {"); break;
                 case TEventType.Step: break;
-                case TEventType.Stylus: w.WriteLine(indent + "if( Stylus.Held && insideSprite(" + objInst._Screen + "," + objInst._Number + ", Stylus.X, Stylus.Y)) {"); break;
+                case TEventType.Stylus: w.WriteLine(indent + "if( Stylus.Held && insideSprite(" + objInst._Screen._Screen + "," + objInst._Number + ", Stylus.X, Stylus.Y)) {"); break;
             }
 
             foreach (EventAction a in _Actions) a.Compile(w, Pos, Indent + 1, objInst);
