@@ -115,11 +115,10 @@ namespace WindowsFormsApplication1
             if (_Actions.SelectedItems.Count == 0) return;
             EventAction ea = (EventAction)_Actions.SelectedItems[0].Tag;
             PropertyTable table = ea.GetPropertyTable(_Object._Project);
-            ea.WriteBackValues();
-            _Actions.SelectedItems[0].Text = ea.ToString();
             table.SetValue -= ParameterChanged;
             table.SetValue += ParameterChanged;
             _Parameters.SelectedObject = table;
+            ParameterChanged(table, null);
         }
 
         private void ParameterChanged(object sender, PropertySpecEventArgs e)
