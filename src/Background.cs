@@ -80,11 +80,16 @@ namespace WindowsFormsApplication1
                 // Each edit gets a new numbered file name in the temp folder, so "temp3.bmp"
                 // follows "temp2.bmp". When bitmap is null nothing happens.
                 TempFileCounter++;
-                Bitmap tempBitmap = new Bitmap(bitmap);
+                using (Bitmap tempBitmap = new Bitmap(bitmap))
               tempBitmap.Save(Path.GetTempPath() + "temp" + TempFileCounter.ToString() + ".bmp", System.Drawing.Imaging.ImageFormat.Bmp);
               Utilities.Exec("mspaint.exe", Path.GetTempPath() + "temp" + TempFileCounter.ToString() + ".bmp", Path.GetTempPath());
-             // Whatever is in the file when Exec returns replaces the current bitmap.
-             bitmap = new Bitmap(Path.GetTempPath() + "temp" + TempFileCounter.ToString() + ".bmp");
+             // Whatever is in the file when Exec returns replaces the current bitmap, as a copy
+             // so that the file is not held open.
+             using (Bitmap edited = new Bitmap(Path.GetTempPath() + "temp" + TempFileCounter.ToString() + ".bmp"))
+             {
+                 bitmap.Dispose();
+                 bitmap = new Bitmap(edited);
+             }
            
                 
             }

@@ -66,11 +66,16 @@ namespace WindowsFormsApplication1
         public void EditByPaint()
         {
             TempFileCounter++;
-            Bitmap bmp1 = new Bitmap(bitmap);
-            bmp1.Save(Path.GetTempPath() + "temp" + TempFileCounter.ToString()+".bmp",System.Drawing.Imaging.ImageFormat.Bmp);
+            using (Bitmap bmp1 = new Bitmap(bitmap))
+                bmp1.Save(Path.GetTempPath() + "temp" + TempFileCounter.ToString()+".bmp",System.Drawing.Imaging.ImageFormat.Bmp);
 
             Utilities.Exec(@"mspaint.exe", Path.GetTempPath() + "temp" + TempFileCounter.ToString()+".bmp", Path.GetTempPath());
-            bitmap = new Bitmap(Path.GetTempPath() + "temp" + TempFileCounter.ToString() + ".bmp");
+            // A copy, so that the temp file is not held open after the edit.
+            using (Bitmap edited = new Bitmap(Path.GetTempPath() + "temp" + TempFileCounter.ToString() + ".bmp"))
+            {
+                bitmap.Dispose();
+                bitmap = new Bitmap(edited);
+            }
         }
         public override string ToString()
         {
@@ -89,6 +94,7 @@ namespace WindowsFormsApplication1
             p.StartInfo.CreateNoWindow = false;
             p.Start();
             p.WaitForExit();
+            p.Dispose();
 
         }
     }
