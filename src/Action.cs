@@ -73,8 +73,8 @@ namespace WindowsFormsApplication1
                 w.WriteLine("ARG " + P.Name + ", " + S + "  (" + P.Comment + ")");
             }
 
-            if (_ActionCodes[0].Trim() != "") w.WriteLine("% " + _ActionCodes[0].Trim());
-            if (_ActionCodes[1].Trim() != "") w.WriteLine("# " + _ActionCodes[1].Trim());
+            if (_ActionCodes[0].Trim() != "") w.WriteLine("% " + _ActionCodes[0].Trim().Replace("\n", "\n%"));
+            if (_ActionCodes[1].Trim() != "") w.WriteLine("# " + _ActionCodes[1].Trim().Replace("\n", "\n#"));
             // These lines are unmarked, so on reading they fall through to InsideLoop once
             // trimmed.
             if (_ActionCodes[2].Trim() != "") w.WriteLine("  " + _ActionCodes[2].Trim());

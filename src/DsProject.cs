@@ -84,7 +84,7 @@ namespace WindowsFormsApplication1
             String s = AppPath + "\\Actions";
             foreach (Action a in Actions)
             {
-                a.Save(s);
+                a.Save(Path.Combine(s, a.Folder));
             }
         }
 

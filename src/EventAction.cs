@@ -17,7 +17,7 @@ namespace WindowsFormsApplication1
         public string ParValue(int Number)
         {
             foreach (Parameter p in _Action._Parameters)
-                if (p.Pos == Number) return _ParameterValues[p.Name].ToString();
+                if (p.Pos == Number) return Convert.ToString(_ParameterValues[p.Name]);
             return "";
         }
 
@@ -30,6 +30,7 @@ namespace WindowsFormsApplication1
 
         public PropertyTable GetPropertyTable(DsProject Project)
         {
+            if (_PropertyTable == null) _PropertyTable = new PropertyTable();
             if( _PropertyTable.Properties.Count != _Action._Parameters.Count )
                 foreach (Parameter p in _Action._Parameters)
                 {
@@ -42,7 +43,7 @@ namespace WindowsFormsApplication1
                     else
                     {
                         _PropertyTable.Properties.Add(new PropertySpec(p.Name, typeof(string), null, "From process...", ""));
-                        _PropertyTable[p.Name] = "";
+                        _PropertyTable[p.Name] = Convert.ToString(_ParameterValues[p.Name]);
                     }
                 }
             return _PropertyTable;
@@ -82,6 +83,7 @@ namespace WindowsFormsApplication1
             {
                 string ObjectName = GetPropertyObjectName(parts[0]);
                 Object obj = dsp.GetObject(ObjectName);
+                if (obj == null) return "";
                 object o = obj.GetProperty(parts[1]);
                 if (o is Sprite) return ((Sprite)o).GetProperty(parts[2]).ToString();
                 else return obj.GetProperty(parts[1]).ToString();
@@ -90,6 +92,7 @@ namespace WindowsFormsApplication1
             {
                 string RoomName = GetPropertyObjectName(parts[0]);
                 Room obj = dsp.GetRoom(RoomName);
+                if (obj == null) return "";
                 object o = obj.GetProperty(parts[1]);
                 if (o is Screen) return ((Screen)o).GetProperty(parts[2]).ToString();
                 else return obj.GetProperty(parts[1]).ToString();
@@ -98,6 +101,7 @@ namespace WindowsFormsApplication1
             {
                 string BackgroundName = GetPropertyObjectName(parts[0]);
                 Background bg = dsp.GetBackground(BackgroundName);
+                if (bg == null) return "";
                 if (parts.Length > 1) return bg.GetProperty(parts[1]).ToString();
                 return bg._Number.ToString();
             }

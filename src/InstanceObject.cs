@@ -55,6 +55,15 @@ namespace WindowsFormsApplication1
             _Number = sNumber;
 
         }
+
+        /// <summary>
+        /// A loaded project keeps its numbers, so the counter moves past them for the next new one.
+        /// </summary>
+        [System.Runtime.Serialization.OnDeserialized]
+        private void AfterLoad(System.Runtime.Serialization.StreamingContext c)
+        {
+            if (_Number > sNumber) sNumber = _Number;
+        }
         public void ShowActionsForEvent(ListView lv, int EventIndex)
         {
             lv.Items.Clear();

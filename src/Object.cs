@@ -67,8 +67,10 @@ namespace WindowsFormsApplication1
                 case TEventType.KeyHeld: w.WriteLine(indent + "if( Pad.Held." + _KeyName + " ) {"); break;
                 case TEventType.KeyNewPress: w.WriteLine(indent + "if( Pad.Newpress." + _KeyName + " ) {"); break;
                 case TEventType.KeyReleased: w.WriteLine(indent + "if( Pad.Released." + _KeyName + " ) {"); break;
-                case TEventType.Collision: foreach (ObjectInstance o in objInst._Screen._Objects)
-                        if (o._Number != objInst._Number) w.WriteLine(indent + "if( Collision(" + objInst._Screen._Screen + ", " + objInst._Number + ", " + o._Number + ") ) {"); break;
+                case TEventType.Collision: string hit = "0";
+                    foreach (ObjectInstance o in objInst._Screen._Objects)
+                        if (o._Number != objInst._Number && o._Object == _OtherObject) hit += " || Collision(" + objInst._Screen._Screen + ", " + objInst._Number + ", " + o._Number + ")";
+                    w.WriteLine(indent + "if( " + hit + " ) {"); break;
                 case TEventType.Step: break;
                 case TEventType.Stylus: w.WriteLine(indent + "if( Stylus.Held && insideSprite(" + objInst._Screen._Screen + "," + objInst._Number + ", Stylus.X, Stylus.Y)) {"); break;
             }

@@ -44,6 +44,15 @@ namespace WindowsFormsApplication1
             _Number = sNumber;
         }
 
+        /// <summary>
+        /// A loaded project keeps its numbers, so the counter moves past them for the next new one.
+        /// </summary>
+        [System.Runtime.Serialization.OnDeserialized]
+        private void AfterLoad(System.Runtime.Serialization.StreamingContext c)
+        {
+            if (_Number > sNumber) sNumber = _Number;
+        }
+
         public void Compile(StreamWriter w, Action.TCodePosition Pos, int Indent)
         {
             String Ind = "";

@@ -31,11 +31,15 @@ namespace WindowsFormsApplication1.Tests
             scroll._ParameterValues["background"] = bg;
             scroll._ParameterValues["dx"] = "3";
             scroll._ParameterValues["dy"] = "4";
+            Add(step, "GotoRoom");
             obj._Events.Add(new ObjectEvent(obj, ObjectEvent.TEventType.Collision, obj));
             obj._Events.Add(new ObjectEvent(obj, ObjectEvent.TEventType.Stylus));
             room._Top.AddObject(obj, new Point(0, 0));
             room._Top.AddObject(obj, new Point(50, 0));
             room._Bottom.AddObject(obj, new Point(0, 0));
+            Object other = project.NewObject();
+            other._Sprite = obj._Sprite;
+            room._Top.AddObject(other, new Point(100, 0));
             int top1 = room._Top._Objects[0]._Number, top2 = room._Top._Objects[1]._Number;
             int bottom = room._Bottom._Objects[0]._Number;
 
@@ -47,7 +51,10 @@ namespace WindowsFormsApplication1.Tests
             Assert.Contains("PA_SetSpriteXY(Top," + top1 + ",PA_GetSpriteX(Top," + top1 + ") + 1", c);
             Assert.Contains("PA_SetSpriteXY(Top," + top2 + ",PA_GetSpriteX(Top," + top2 + ") + 1", c);
             Assert.Contains("PA_SetSpriteXY(Bottom," + bottom + ",PA_GetSpriteX(Bottom," + bottom + ") + 1", c);
-            Assert.Contains("if( Collision(Top, " + top1 + ", " + top2 + ") ) {", c);
+            Assert.Contains("if( 0 || Collision(Top, " + top1 + ", " + top2 + ") ) {", c);
+            Assert.Contains("if( 0 ) {", c);
+            Assert.Equal(c.Split('{').Length, c.Split('}').Length);
+            Assert.Contains("goto_room();", c);
             Assert.Contains("if( Stylus.Held && insideSprite(Bottom," + bottom + ", Stylus.X, Stylus.Y)) {", c);
             Assert.Contains("PA_LargeScrollXY(Top," + bg._Number + ",3, 4);", c);
             Assert.DoesNotContain("!", c);
@@ -62,6 +69,7 @@ namespace WindowsFormsApplication1.Tests
             DsProject.ReadAction();
             Action saved = DsProject.Actions.Find(a => a._Name == "AddSprite");
             saved._Parameters[0].Comment = "the object, by name";
+            saved._ActionCodes[0] = "first();\nsecond();";
 
             DsProject.SaveActions();
             DsProject.Actions.Clear();
@@ -75,6 +83,7 @@ namespace WindowsFormsApplication1.Tests
             Assert.Equal(3, loaded._Parameters[2].Pos);
             Assert.Equal("the object, by name", loaded._Parameters[0].Comment);
             Assert.Equal(saved._ActionCodes[2].Trim(), loaded._ActionCodes[2].Trim());
+            Assert.Contains("second();", loaded._ActionCodes[0]);
             Assert.StartsWith(saved._Comment, loaded._Comment);
         }
     }

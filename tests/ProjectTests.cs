@@ -1,6 +1,9 @@
 using System.ComponentModel;
+using System.Drawing;
 using System.Drawing.Design;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using Xunit;
 
@@ -59,6 +62,40 @@ namespace WindowsFormsApplication1.Tests
             Assert.Equal("Extra", wait.Folder);
             Assert.IsType<IntegerParameter>(wait._Parameters[0]);
             Assert.Contains("wait(!1!);", wait._ActionCodes[2]);
+
+            DsProject.SaveActions();
+            DsProject.Actions.Clear();
+            DsProject.LoadActions();
+            Assert.Equal(2, DsProject.Actions.Count);
+            Assert.Equal("Extra", DsProject.Actions[1].Folder);
+        }
+
+        [Fact]
+        public void ALoadedProjectNumbersNewPartsOnAndShowsItsActions()
+        {
+            DsProject project = new DsProject("p");
+            Object obj = project.NewObject();
+            Room room = project.NewRoom();
+            room._Top.AddObject(obj, new Point(0, 0));
+            Action a = new Action("Act", "");
+            a._Parameters.Add(new StringParameter("Text", 1));
+            obj._Events[0]._Actions.Add(new EventAction(obj._Events[0], a));
+            obj._Events[0]._Actions[0]._ParameterValues["Text"] = "hello";
+            MemoryStream saved = new MemoryStream();
+            new BinaryFormatter().Serialize(saved, project);
+            // As in a new run of the program, the counters start again from zero.
+            foreach (System.Type t in new System.Type[] { typeof(Object), typeof(Room), typeof(ObjectInstance) })
+                t.GetField("sNumber", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+
+            saved.Position = 0;
+            DsProject loaded = (DsProject)new BinaryFormatter().Deserialize(saved);
+            Screen top = loaded._Rooms[0]._Top;
+            top.AddObject(loaded._Objects[0], new Point(50, 0));
+
+            Assert.True(loaded.NewObject()._Number > obj._Number);
+            Assert.True(loaded.NewRoom()._Number > room._Number);
+            Assert.True(top._Objects[1]._Number > top._Objects[0]._Number);
+            Assert.Equal("hello", loaded._Objects[0]._Events[0]._Actions[0].GetPropertyTable(loaded)["Text"]);
         }
 
         [Fact]
