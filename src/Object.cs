@@ -1,85 +1,111 @@
-using System.Collections.Generic;
 using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
 namespace WindowsFormsApplication1
 {
     [Serializable]
-    public class ObjectEvent
+    public class PropertyObject
     {
-        public enum TEventType { Create, Destroy, Collision, KeyNewPress, KeyHeld, KeyReleased, Stylus, Step };
-
-        public TEventType _EventType;
-        public string Naam = "";
-        public List<EventAction> _Actions = new List<EventAction>();
-        public Object _Object = null;
-        public Object _OtherObject = null;
-        public string _KeyName = "";
-
-        public ObjectEvent(Object o, TEventType type)
+        public virtual object GetProperty(string Name)
         {
-            _EventType = type;
-            _Object = o;
+            return null;
+            
         }
 
-        public ObjectEvent(Object o, TEventType type, Object other_o)
+
+
+
+
+    }
+
+
+    [Serializable]
+    public class Object : PropertyObject
+    {
+        private static int sNumber = 0;
+        public Sprite _Sprite = null;
+        public int _Number = -1;
+        public DsProject _Project; //For quick access
+        public string _Naam;
+
+        public List<ObjectEvent> _Events;
+
+        public override object GetProperty(string Name)
         {
-            _EventType = type;
-            _OtherObject = other_o;
-            _Object = o;
+            // Build in properties
+            Name = Name.ToLower().Trim();
+            if (Name == "sprite")
+                return _Sprite;
+            else if (Name == "naam")
+                return _Naam;
+            else if (Name == "number")
+                return _Number;
+            else
+                return null;
         }
 
-        public ObjectEvent(Object o, TEventType type, string KeyName)
+        public Object(string n, Sprite s)
         {
-            _EventType = type;
-            _KeyName = KeyName;
-            _Object = o;
+            _Naam = n;
+            _Sprite = s;
+            _Events = new List<ObjectEvent>();
+            _Events.Add(new ObjectEvent(this, ObjectEvent.TEventType.Step));
+            sNumber++;
+            _Number = sNumber;
+
+        }
+
+        /// <summary>
+        /// A loaded project keeps its numbers, so the counter moves past them for the next new one.
+        /// </summary>
+        [System.Runtime.Serialization.OnDeserialized]
+        private void AfterLoad(System.Runtime.Serialization.StreamingContext c)
+        {
+            if (_Number > sNumber) sNumber = _Number;
+        }
+        public void ShowActionsForEvent(ListView lv, int EventIndex)
+        {
+            lv.Items.Clear();
+            foreach (EventAction ea in _Events[EventIndex]._Actions)
+            {
+                ListViewItem i = lv.Items.Add(ea.ToString());
+                i.Tag = ea;
+            }
+        }
+
+        public void AddAndShowAction(ListBox lv, int EventIndex,EventAction a)
+        {
+            _Events[EventIndex]._Actions.Add(a);
+            int i = lv.Items.Add(a);
+        }
+
+        public void AddAndShowAction(ListView lv, int EventIndex,EventAction ea)
+        {
+            _Events[EventIndex]._Actions.Add(ea);
+            ListViewItem i = lv.Items.Add(ea.ToString());
+            i.Tag = ea;
+        }
+        public void AddAndShowEvent(ListBox lv, ObjectEvent e)
+        {
+            _Events.Add(e);
+            int j = lv.Items.Add(e.ToString());
+        }
+
+        public TreeNode AddToTree(TreeNode Node)
+        {
+            TreeNode nd = Node.Nodes.Add(ToString());
+            nd.Tag = this;
+            nd.ImageIndex = 3;
+            nd.SelectedImageIndex = 3;
+            return nd;
         }
 
         public override string ToString()
         {
-            switch (_EventType)
-            {
-                case TEventType.Collision: return _EventType.ToString() + " " + _OtherObject._Naam;
-                case TEventType.KeyNewPress:
-                case TEventType.KeyHeld:
-                case TEventType.KeyReleased: return _EventType.ToString() + " " + _KeyName;
-            }
+            return _Naam;
 
-            return _EventType.ToString();
         }
 
-        public static List<string> PossibleEvents()
-        {
-            List<string> l = new List<string>();
-            System.Reflection.FieldInfo[] fields = typeof(TEventType).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
-            foreach (System.Reflection.FieldInfo field in fields ) l.Add(field.Name);
-            return l;
-        }
-
-        public void Compile(System.IO.StreamWriter w, Action.TCodePosition Pos, int Indent, ObjectInstance objInst)
-        {
-            string indent = "";
-            for (int i = 0; i < Indent; i++) indent += "\t";
-
-            w.WriteLine("");
-
-            switch (_EventType)
-            {
-                case TEventType.KeyHeld: w.WriteLine(indent + "if( Pad.Held." + _KeyName + " ) {"); break;
-                case TEventType.KeyNewPress: w.WriteLine(indent + "if( Pad.Newpress." + _KeyName + " ) {"); break;
-                case TEventType.KeyReleased: w.WriteLine(indent + "if( Pad.Released." + _KeyName + " ) {"); break;
-                case TEventType.Collision: string hit = "0";
-                    foreach (ObjectInstance o in objInst._Screen._Objects)
-                        if (o._Number != objInst._Number && o._Object == _OtherObject) hit += " || Collision(" + objInst._Screen._Screen + ", " + objInst._Number + ", " + o._Number + ")";
-                    w.WriteLine(indent + "if( " + hit + " ) {"); break;
-                case TEventType.Step: break;
-                case TEventType.Stylus: w.WriteLine(indent + "if( Stylus.Held && insideSprite(" + objInst._Screen._Screen + "," + objInst._Number + ", Stylus.X, Stylus.Y)) {"); break;
-            }
-
-            foreach (EventAction a in _Actions) a.Compile(w, Pos, Indent + 1, objInst);
-
-            if (_EventType != TEventType.Step ) w.WriteLine(indent + "}");
-        }
     }
-
-    public delegate void PropertySpecEventHandler(object sender, PropertySpecEventArgs e);
 }
