@@ -155,7 +155,6 @@ namespace WindowsFormsApplication1
                             int i2 = line.IndexOf("!", i1 + 1);
                             string s = line.Substring(i1, i2 - i1 + 1);
                             string s2 = GetProperty(oi._Object._Project, s);
-                            string so = s + " -->" + s2;
                             line = line.Replace(s, s2);
                             FoundAtLeastOneParam = true;
                         }
@@ -165,7 +164,6 @@ namespace WindowsFormsApplication1
                             int i2 = line.IndexOf("!", i1 + 1);
                             string s = line.Substring(i1, i2 - i1 + 1);
                             string s2 = GetProperty(oi._Object._Project, s);
-                            string so = s + " -->" + s2;
                             line = line.Replace(s, s2);
                             FoundAtLeastOneParam = true;
                         }
@@ -175,7 +173,6 @@ namespace WindowsFormsApplication1
                             int i2 = line.IndexOf("!", i1 + 1);
                             string s = line.Substring(i1, i2 - i1 + 1);
                             string s2 = GetProperty(oi._Object._Project, s);
-                            string so = s + " -->" + s2;
                             line = line.Replace(s, s2);
                             FoundAtLeastOneParam = true;
                         }  

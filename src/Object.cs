@@ -77,7 +77,7 @@ namespace WindowsFormsApplication1
         public void AddAndShowAction(ListBox lv, int EventIndex,EventAction a)
         {
             _Events[EventIndex]._Actions.Add(a);
-            int i = lv.Items.Add(a);
+            lv.Items.Add(a);
         }
 
         public void AddAndShowAction(ListView lv, int EventIndex,EventAction ea)
@@ -89,7 +89,7 @@ namespace WindowsFormsApplication1
         public void AddAndShowEvent(ListBox lv, ObjectEvent e)
         {
             _Events.Add(e);
-            int j = lv.Items.Add(e.ToString());
+            lv.Items.Add(e.ToString());
         }
 
         public TreeNode AddToTree(TreeNode Node)
