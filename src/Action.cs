@@ -67,7 +67,7 @@ namespace WindowsFormsApplication1
             foreach (Parameter P in _Parameters)
             {
                 String S = P.GetType().Name;
-                // Strips the class-name suffix, so "IntParameter" becomes "Int". A type name
+                // Strips the class-name suffix, so "IntegerParameter" becomes "Integer". A type name
                 // shorter than "Parameter" makes Substring throw.
                 S = S.Substring(0, S.Length - "Parameter".Length);
                 w.WriteLine("ARG " + P.Name + ", " + S + "  (" + P.Comment + ")");
@@ -142,8 +142,8 @@ namespace WindowsFormsApplication1
                 if (Line.Length >= 3)
                     if (Line.Substring(0, 3).ToLower() == "arg")
                     {
-                        // Skips the keyword and one separator. "ARG x, Int  (c)" as Save writes it gives
-                        // Naam "x", Soort " Int  " and the comment "c".
+                        // Skips the keyword and one separator. "ARG x, Integer  (c)" as Save writes it gives
+                        // Naam "x", Soort " Integer  " and the comment "c".
                         string Param = Line.Substring(4, Line.Length-4).Trim();
                         string Naam = "";
                         string Soort = "";
